@@ -1,0 +1,48 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+public class GameSaveAndLoadManager : MonoBehaviour
+{
+
+    static DataLoader dataLoader;
+
+    void Awake()
+    {
+        dataLoader = GetComponent<DataLoader>();
+    }
+
+    public static void SAVEDATA()
+    {
+        string dl = JsonUtility.ToJson(dataLoader.readJson);
+
+        PlayerPrefs.SetString("GameData", dl);
+        PlayerPrefs.Save();
+    }
+
+    public static void LOADDATA(DataLoader _dataLoader)
+    {
+        string saveGame = PlayerPrefs.GetString("GameData");
+
+        print("Save Game Data::" + saveGame);
+
+
+        _dataLoader.readJson = JsonUtility.FromJson<DataLoader.ReadJson>(saveGame);
+    }
+
+
+
+    public static bool CHECKLOGININFO()
+    {
+        string saveGame = PlayerPrefs.GetString("GameData");
+
+        dataLoader.readJson = JsonUtility.FromJson<DataLoader.ReadJson>(saveGame);
+
+        if (string.IsNullOrEmpty(saveGame))
+        {
+            return false;
+        }
+
+        return true;
+
+    }
+}
