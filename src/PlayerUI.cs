@@ -157,6 +157,11 @@ public class PlayerUI : MonoBehaviour
 
     public void ONGASLEAK()
     {
+        // Each hit leaks the shared amount, and the fuel bar shrinks to match.
+        current_fuel -= GasTank.gas_leak;
+        Vector3 scale = gas_fuel.rectTransform.localScale;
+        scale.x = current_fuel;
+        gas_fuel.rectTransform.localScale = scale;
     }
 
     public void MAINMENU()

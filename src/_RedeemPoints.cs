@@ -115,6 +115,7 @@ public class _RedeemPoints : MonoBehaviour
 
                 if (www.responseCode > 0)
                 {
+                    _dataloader.readJson = JsonUtility.FromJson<DataLoader.ReadJson>(www.downloadHandler.text);
                     UpdateUI();
                 }
             }
@@ -162,6 +163,7 @@ public class _RedeemPoints : MonoBehaviour
 
                 if (www.responseCode > 0)
                 {
+                    _dataloader.readJson = JsonUtility.FromJson<DataLoader.ReadJson>(www.downloadHandler.text);
                     UpdateUI();
                 }
             }
@@ -208,6 +210,7 @@ public class _RedeemPoints : MonoBehaviour
 
                 if (www.responseCode > 0)
                 {
+                    _dataloader.readJson = JsonUtility.FromJson<DataLoader.ReadJson>(www.downloadHandler.text);
                     UpdateUI();
                 }
             }
