@@ -120,7 +120,7 @@ public static class Program
             string shown = string.Concat(
                 go.GetComponent<Text>() is Text text ? $" \"{text.text}\"" : "",
                 go.GetComponent<Slider>() is Slider slider ? $" slider {slider.value.ToString(invariant)}" : "",
-                go.GetComponent<Image>() is Image image && image.sprite != null ? $" image {image.sprite.name}" : "",
+                go.GetComponent<Image>() is Image image ? $" image {image.sprite?.name} x scale {image.rectTransform.localScale.x.ToString(invariant)}" : "",
                 go.GetComponent<Dropdown>() is Dropdown dropdown ? " options " + string.Join(", ", dropdown.options) : "",
                 go.GetComponent<Animator>() is Animator animator ? " " + string.Join(" ", animator.bools.Select(b => b.Key + "=" + b.Value)) : "",
                 go.GetComponent<SpriteRenderer>() is SpriteRenderer sprite
@@ -199,7 +199,7 @@ public static class Program
             GameObject ai = AICar("AI Car " + i, traffic.transform, i * 8 - 12, 6);
             ai.Add<InitialRoation>();
         }
-        Obj("Wall", null, 0, 25).Add<CircleCollider2D>();
+        Obj("Wall", null, 0, 12).Add<CircleCollider2D>();
         GameObject cloud = Obj("Cloud", null, 3, -5);
         cloud.Add<SpriteRenderer>("sprite", new Sprite("cloud"));
         cloud.Add<TestScript>();
@@ -248,6 +248,8 @@ public static class Program
         camera.SetActive(false);
         camera.Add<CameraFollow2DNetworking>("MinX", -20f, "MaxX", 20f, "MinY", -10f, "MaxY", 100f);
         GameObject snatcher = Obj("Snatcher", car.transform), magnet = Obj("Magnet", car.transform);
+        snatcher.Add<SpriteRenderer>("sprite", new Sprite("snatcher"));
+        magnet.Add<SpriteRenderer>("sprite", new Sprite("magnet"));
         GameObject hud = Obj("HUD", car.transform);
         hud.SetActive(false);
         GameObject countDown = Obj("CountDown", hud.transform);
@@ -288,7 +290,7 @@ public static class Program
             .Labels(null, "Hash_Id", "Player_Name", "Points", "Level_Rank", "Next_Rank", "Rank", "Rank_Text", "Country_Code", "Games_Won", "Win_Percentage", "Win_Streak", "Gold_Collected");
         GameObject loading = Loading();
         GameObject buttons = Obj("Buttons");
-        buttons.Add<_SceneManager>("LoadingScreen", loading);
+        buttons.Add<_SceneManager>("LoadingScreen", loading, "Scene_no", 3);
         buttons.Add<PhoneBackButton>("sceneIndex", 3, "LoadingScreen", loading);
     }
 
