@@ -252,7 +252,7 @@ namespace UnityEngine.SceneManagement
     {
         static readonly Dictionary<int, Action> scenes = new Dictionary<int, Action>();
         static int current = -1;
-        static (int index, AsyncOperation operation)? pending;
+        static (int index, AsyncOperation operation, int frame)? pending;
 
         public static event Action<Scene> sceneUnloaded;
 
@@ -263,13 +263,14 @@ namespace UnityEngine.SceneManagement
         public static AsyncOperation LoadSceneAsync(int sceneBuildIndex)
         {
             AsyncOperation operation = new AsyncOperation { progress = 0.9f };
-            pending = (sceneBuildIndex, operation);
+            pending = (sceneBuildIndex, operation, UnityPlayer.frameCount);
             return operation;
         }
 
+        /// <summary>A load asked for in one frame is done at the end of the next, as Unity's take a while.</summary>
         internal static void LoadPending()
         {
-            if (pending is (int index, AsyncOperation operation))
+            if (pending is (int index, AsyncOperation operation, int frame) && frame < UnityPlayer.frameCount)
             {
                 pending = null;
                 if (current >= 0)
