@@ -72,9 +72,9 @@ public static class Program
                     break;
             }
         }
-        catch (Exception e) when (!(e is TargetInvocationException))
+        catch (Exception e)
         {
-            Console.WriteLine(e.Message);
+            Console.WriteLine((e.InnerException ?? e).GetType().Name + ": " + (e.InnerException ?? e).Message);
         }
     }
 
