@@ -48,7 +48,6 @@ namespace UnityEngine
     public enum NetworkReachability
     {
         NotReachable,
-        ReachableViaCarrierDataNetwork,
         ReachableViaLocalAreaNetwork
     }
 

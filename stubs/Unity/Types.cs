@@ -114,7 +114,6 @@ namespace UnityEngine
 
     public enum KeyCode
     {
-        None,
         Escape,
         R
     }
