@@ -56,7 +56,6 @@ public class RoomOptions
 
 public class Room
 {
-    public string Name;
     public int PlayerCount;
 }
 
@@ -136,7 +135,7 @@ public static class PhotonNetwork
     public static bool JoinOrCreateRoom(string roomName, RoomOptions roomOptions, object typedLobby)
     {
         connectionStateDetailed = ClientState.Joining;
-        next.Enqueue(() => room = new Room { Name = roomName, PlayerCount = 1 });
+        next.Enqueue(() => room = new Room { PlayerCount = 1 });
         Later(ClientState.Joined, "OnJoinedRoom");
         return true;
     }
