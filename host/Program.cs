@@ -53,6 +53,10 @@ public static class Program
                     string[] call = words[2].Split(' ', 2);
                     Click(Find(words[1]), call[0], call.Length > 1 ? call[1] : null);
                     break;
+                case "key" when words.Length > 2:
+                    Input.SetKey(Enum.Parse<KeyCode>(words[1]), words[2] == "down");
+                    UnityPlayer.Step();
+                    break;
                 case "key":
                     Input.Press(Enum.Parse<KeyCode>(words[1]));
                     UnityPlayer.Step();
@@ -68,7 +72,7 @@ public static class Program
                     Show();
                     break;
                 default:
-                    Console.WriteLine("commands: type OBJECT TEXT | click OBJECT METHOD [ARG] | key Escape|R | mouse down|up | wait SECONDS | show");
+                    Console.WriteLine("commands: type OBJECT TEXT | click OBJECT METHOD [ARG] | key Escape|R [down|up] | mouse down|up | wait SECONDS | show");
                     break;
             }
         }

@@ -61,6 +61,7 @@ public class CarController2D : MonoBehaviour
                      StartCoroutine(Rotate(Vector3.forward, 30.0f, duration+turnSensitivity.value));
                 else
                     StartCoroutine(Rotate(Vector3.forward,- 30.0f, duration + turnSensitivity.value));
+                progress = 0;
             }
         }
         if (Input.GetMouseButtonUp(0))

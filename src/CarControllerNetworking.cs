@@ -50,8 +50,7 @@ public class CarControllerNetworking : MonoBehaviour
             return;
         }
         // progress is a turn budget. It resets to turn_sensitivity while the button is up and
-        // drains at turn_sensitivity per second while held, so it lasts 1 s whatever the value
-        // (0.1 drained at 0.1/s).
+        // drains while held; a turn spends it all, so one press makes one turn.
         if (flipZ)
         {
             progress -= turn_sensitivity * Time.deltaTime;
@@ -93,8 +92,6 @@ public class CarControllerNetworking : MonoBehaviour
         if (Input.GetMouseButton(0))
         {
             flipZ = true;
-            // A new Rotate coroutine starts every frame while the button is held and budget
-            // remains, so rotations overlap.
             if (progress > 0)
             {
                 // Var picks the turn direction: 0 turns +30° about z, 1 turns -30°.
@@ -102,6 +99,7 @@ public class CarControllerNetworking : MonoBehaviour
                     StartCoroutine(Rotate(Vector3.forward, 30.0f, duration));
                 else
                     StartCoroutine(Rotate(Vector3.forward, -30.0f, duration));
+                progress = 0;
             }
             
         }

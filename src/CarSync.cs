@@ -10,6 +10,11 @@ public class CarSync : MonoBehaviour
 
 
     private PhotonView photonView;
+    void Awake()
+    {
+        realPosition = transform.position;
+        realRotation = transform.rotation;
+    }
     void Start()
     {
         photonView = GetComponent<PhotonView>();

@@ -35,12 +35,12 @@ public class GameSaveAndLoadManager : MonoBehaviour
     {
         string saveGame = PlayerPrefs.GetString("GameData");
 
-        dataLoader.readJson = JsonUtility.FromJson<DataLoader.ReadJson>(saveGame);
-
         if (string.IsNullOrEmpty(saveGame))
         {
             return false;
         }
+
+        dataLoader.readJson = JsonUtility.FromJson<DataLoader.ReadJson>(saveGame);
 
         return true;
 

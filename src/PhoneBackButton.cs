@@ -16,8 +16,7 @@ public class PhoneBackButton : MonoBehaviour
 
     void Update()
     {
-        // GetKey fires on every held frame, so several loads can start.
-        if(Input.GetKey(KeyCode.Escape) && IsTrue)
+        if(Input.GetKeyDown(KeyCode.Escape) && IsTrue)
         {
             StartCoroutine(ButtonEvents.LoadAsync(sceneIndex, LoadingScreen, 0f));
         }

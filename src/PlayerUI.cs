@@ -124,9 +124,8 @@ public class PlayerUI : MonoBehaviour
         {
             GasFuel.text = currentGasFuel.ToString();
         }
-        // GetKey is true on every frame the key is held, so each held frame starts another load of
-        // scene 3.
-        if(Input.GetKey(KeyCode.Escape))
+        // Only the owned car's HUD loads scene 3, once for each press.
+        if(photonView.isMine && Input.GetKeyDown(KeyCode.Escape))
         {
             StartCoroutine(ButtonEvents.LoadAsync(3, LoadingScreen, 00));
         }

@@ -25,6 +25,7 @@ public class SaveSettings : MonoBehaviour
     {
         PlayerPrefs.SetFloat("Sound", _Sound.value);
         PlayerPrefs.SetFloat("Sensitivity", _Sensitivity.value);
+        SceneManager.sceneUnloaded -= _SaveSettings;
     }
 
     void _LoadSettings()

@@ -32,7 +32,7 @@ public class _CountryList : MonoBehaviour
                 www.SetRequestHeader("User-Agent", "runscope/0.1");
                 yield return www.SendWebRequest();
 
-                if (www.isNetworkError)
+                if (www.isNetworkError || www.isHttpError)
                 {
 
                     Debug.Log(www.error);

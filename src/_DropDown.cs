@@ -1,3 +1,4 @@
+using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
@@ -12,10 +13,13 @@ public class _DropDown : MonoBehaviour
         dropdown = GetComponent<Dropdown>();
     }
     /// <summary>
-    /// Appends country names in list order after any options already set in the inspector.
+    /// Appends country names in list order after any options already set in the inspector, once the
+    /// list has arrived.
     /// </summary>
-    void Start()
+    IEnumerator Start()
     {
+        while (countryList.readJson.Result.Count == 0)
+            yield return null;
         var dataList = new List<string>();
         for (int i = 0; i < countryList.readJson.Result.Count; i++)
             dataList.Add(countryList.readJson.Result[i].countryname);

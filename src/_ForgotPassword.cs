@@ -81,9 +81,11 @@ public class _ForgotPassword : MonoBehaviour
             www.SetRequestHeader("User-Agent", "runscope/0.1");
             yield return www.SendWebRequest();
 
-            if (www.isNetworkError)
+            if (www.isNetworkError || www.isHttpError)
             {
                 Debug.Log(www.error);
+                status.text = www.error;
+                CameraShake.isTrue = true;
             }
 
             if (Application.internetReachability == NetworkReachability.NotReachable)
@@ -98,7 +100,7 @@ public class _ForgotPassword : MonoBehaviour
                 Debug.Log(www.responseCode.ToString());
                 Debug.Log(www.downloadHandler.text);
 
-                if (www.responseCode > 0)
+                if (www.responseCode > 0 && !www.isHttpError)
                 {
                     _dataloader.readJson = JsonUtility.FromJson<DataLoader.ReadJson>(www.downloadHandler.text);
                     On_EmailVerified(_dataloader);

@@ -86,7 +86,7 @@ public class _Login : MonoBehaviour
             www.SetRequestHeader("User-Agent", "runscope/0.1");
             yield return www.SendWebRequest();
 
-            if (www.isNetworkError)
+            if (www.isNetworkError || www.isHttpError)
             {
                 Debug.Log(www.error);
                 status.text = www.error;
@@ -105,10 +105,9 @@ public class _Login : MonoBehaviour
                 Debug.Log(www.responseCode.ToString());
                 Debug.Log(www.downloadHandler.text);
 
-                if (www.responseCode > 0)
+                if (www.responseCode > 0 && !www.isHttpError)
                 {
                     _dataloader.readJson = JsonUtility.FromJson<DataLoader.ReadJson>(www.downloadHandler.text);
-                    StartCoroutine(DeviceToken._DeviceToken(_dataloader.readJson.Result.id));
                     On_Login(_dataloader);
 
                 }
@@ -123,6 +122,7 @@ public class _Login : MonoBehaviour
             username.color = Color.green;
             password.color = Color.green;
             print("Log In Successful");
+            StartCoroutine(DeviceToken._DeviceToken(_dataloader.readJson.Result.id));
             StartCoroutine(ButtonEvents.LoadAsync(3, Loading, 1f));
             status.text = "SUCCESS..";
             status.color = Color.green;
@@ -167,7 +167,7 @@ public class _Login : MonoBehaviour
                 Debug.Log(www.responseCode.ToString());
                 Debug.Log(www.downloadHandler.text);
 
-                if (www.responseCode > 0)
+                if (www.responseCode > 0 && !www.isHttpError)
                 {
                     _dataloader.readJson = JsonUtility.FromJson<DataLoader.ReadJson>(www.downloadHandler.text);
                 }

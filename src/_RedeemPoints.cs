@@ -113,7 +113,7 @@ public class _RedeemPoints : MonoBehaviour
                 Debug.Log(www.responseCode.ToString());
                 Debug.Log(www.downloadHandler.text);
 
-                if (www.responseCode > 0)
+                if (www.responseCode > 0 && !www.isHttpError)
                 {
                     _dataloader.readJson = JsonUtility.FromJson<DataLoader.ReadJson>(www.downloadHandler.text);
                     UpdateUI();
@@ -161,7 +161,7 @@ public class _RedeemPoints : MonoBehaviour
                 Debug.Log(www.responseCode.ToString());
                 Debug.Log(www.downloadHandler.text);
 
-                if (www.responseCode > 0)
+                if (www.responseCode > 0 && !www.isHttpError)
                 {
                     _dataloader.readJson = JsonUtility.FromJson<DataLoader.ReadJson>(www.downloadHandler.text);
                     UpdateUI();
@@ -208,7 +208,7 @@ public class _RedeemPoints : MonoBehaviour
                 Debug.Log(www.responseCode.ToString());
                 Debug.Log(www.downloadHandler.text);
 
-                if (www.responseCode > 0)
+                if (www.responseCode > 0 && !www.isHttpError)
                 {
                     _dataloader.readJson = JsonUtility.FromJson<DataLoader.ReadJson>(www.downloadHandler.text);
                     UpdateUI();

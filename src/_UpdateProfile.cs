@@ -46,7 +46,7 @@ public class _UpdateProfile : MonoBehaviour
                 Debug.Log(www.responseCode.ToString());
                 Debug.Log(www.downloadHandler.text);
 
-                if (www.responseCode > 0)
+                if (www.responseCode > 0 && !www.isHttpError)
                 {
                     _dataloader.readJson = JsonUtility.FromJson<DataLoader.ReadJson>(www.downloadHandler.text);
 
@@ -96,7 +96,7 @@ public class _UpdateProfile : MonoBehaviour
                 Debug.Log(www.responseCode.ToString());
                 Debug.Log(www.downloadHandler.text);
 
-                if (www.responseCode > 0)
+                if (www.responseCode > 0 && !www.isHttpError)
                 {
                     _dataloader.readJson = JsonUtility.FromJson<DataLoader.ReadJson>(www.downloadHandler.text);
 

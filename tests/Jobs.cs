@@ -62,6 +62,11 @@ public class Jobs : Play
         SignIn();
         Assert.Single(Regex.Matches(Output, "countriesget"));
         Assert.Equal(new[] { "Brazil", "Canada", "India", "Japan", "Nigeria" }, Find("Country").GetComponent<Dropdown>().options);
+        PlayerPrefs.SetString("CountryName", "");
+        PlayerPrefs.Save();
+        ServiceFails();
+        Restart();
+        Assert.Equal("", PlayerPrefs.GetString("CountryName"));
     }
 
     [Fact]
@@ -82,8 +87,9 @@ public class Jobs : Play
         Assert.Equal(1f, Find("Progress").GetComponent<Slider>().value);
         Do("wait 0.02");
         Assert.Equal(14, Scene);
-        Do("key Escape", "wait 0.1", "key R", "wait 0.1");
+        Do("key Escape down", "wait 0.1", "key Escape up", "key R", "wait 0.1");
         Assert.Equal(7, Scene);
+        Assert.Equal(2, Regex.Matches(Output, "-- scene 3 --").Count);
         Do("key Escape", "wait 0.1", "click Buttons LoadScenePlay", "wait 0.1");
         Assert.Equal(8, Scene);
         Do("click Back GameNetworkDisconnect", "wait 0.1", "click Buttons QUIT");
@@ -127,8 +133,11 @@ public class Jobs : Play
         Assert.Equal(car.transform.position.y, Find("Camera").transform.position.y, 3);
         Assert.NotEqual(ai, Find("AI Car 1").transform.position);
         Assert.InRange(int.Parse(Text("GasFuel")), 54, 57);
-        Do("key Escape", "wait 0.1");
+        Do("mouse down", "wait 1", "mouse up", "wait 5");
+        Assert.Equal(30f, car.transform.rotation.eulerAngles.z, 1);
+        Do("key Escape down", "wait 0.1", "key Escape up", "wait 0.1");
         Assert.Equal(3, Scene);
+        Assert.Equal(2, Regex.Matches(Output, "-- scene 3 --").Count);
     }
 
     [Fact]
@@ -150,6 +159,11 @@ public class Jobs : Play
         SignIn();
         Do("click Buttons LoadScene", "wait 0.1");
         Assert.Equal("1000", Text("cash"));
+        ServiceFails();
+        Do("click Shop GADGET1", "wait 0.1");
+        Assert.Equal(14, Scene);
+        Assert.Equal(1000, Loader.readJson.Result.gold_count);
+        ServiceFails(false);
         Do("click Shop GADGET1", "wait 0.1");
         Assert.Equal(3, Scene);
         Assert.Equal(new[] { "700", "3", "1" }, new[] { "GoldCount", "SnatcherCount", "MagnetCount" }.Select(Text));
@@ -178,6 +192,12 @@ public class Jobs : Play
     {
         SignIn();
         _UpdateProfile update = Find("UpdateProfile").GetComponent<_UpdateProfile>();
+        ServiceFails();
+        update.StartCoroutine(update.ProfileUpdate(1, 1200, 2, 700, 9, 7, 2600, Loader, new GameObject()));
+        Do("wait 0.1");
+        Assert.Equal(3, Scene);
+        Assert.Equal(8, Loader.readJson.Result.games_count);
+        ServiceFails(false);
         update.StartCoroutine(update.ProfileUpdate(1, 1200, 2, 700, 9, 7, 2600, Loader, new GameObject()));
         Do("wait 0.1");
         Assert.Equal(14, Scene);
@@ -197,7 +217,7 @@ public class Jobs : Play
         Assert.Equal("GO", Text("Timer"));
         Do("wait 1.2");
         Assert.Equal(0.5f, car.GetComponentInChildren<SpriteRenderer>().color.a);
-        Do("type Sensitivity 1", "mouse down", "mouse up", "wait 3.1");
+        Do("type Sensitivity 1", "mouse down", "wait 1", "mouse up", "wait 2.1");
         Assert.InRange(car.rotation.eulerAngles.z, 14f, 16.5f);
         Do("wait 3.1");
         Assert.Equal(30f, car.rotation.eulerAngles.z, 1);

@@ -3,7 +3,9 @@ using System.IO;
 using System.Linq;
 using System.Net;
 using System.Net.Sockets;
+using System.Text;
 using System.Text.Json.Nodes;
+using System.Threading;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
@@ -17,26 +19,64 @@ using Xunit;
 /// </summary>
 public abstract class Play : IDisposable
 {
-    readonly HttpListener service;
+    readonly HttpListener service, failing = new HttpListener();
+    readonly string address;
     readonly string prefs = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".json");
     readonly StringWriter output = new StringWriter();
 
     protected Play()
     {
-        TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
-        probe.Start();
-        int port = ((IPEndPoint)probe.LocalEndpoint).Port;
-        probe.Stop();
-        service = WebService.Start($"http://127.0.0.1:{port}/");
-        Environment.SetEnvironmentVariable("GAME_SERVICE", $"http://127.0.0.1:{port}");
+        address = $"http://127.0.0.1:{FreePort()}";
+        service = WebService.Start(address + "/");
+        Environment.SetEnvironmentVariable("GAME_SERVICE", address);
         Environment.SetEnvironmentVariable("PLAYERPREFS", prefs);
         Console.SetOut(TextWriter.Synchronized(output));
         Restart();
     }
 
+    static int FreePort()
+    {
+        TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
+        probe.Start();
+        int port = ((IPEndPoint)probe.LocalEndpoint).Port;
+        probe.Stop();
+        return port;
+    }
+
+    /// <summary>
+    /// Points the game at a service that answers every request with 500 and a JSON error, or back
+    /// at the stand-in.
+    /// </summary>
+    protected void ServiceFails(bool fails = true)
+    {
+        if (fails && !failing.IsListening)
+        {
+            failing.Prefixes.Add($"http://127.0.0.1:{FreePort()}/");
+            failing.Start();
+            new Thread(() =>
+            {
+                while (failing.IsListening)
+                {
+                    try
+                    {
+                        HttpListenerResponse response = failing.GetContext().Response;
+                        response.StatusCode = 500;
+                        response.OutputStream.Write(Encoding.UTF8.GetBytes("{\"Message\":\"Internal Server Error\"}"));
+                        response.Close();
+                    }
+                    catch (Exception)
+                    {
+                    }
+                }
+            }) { IsBackground = true }.Start();
+        }
+        Environment.SetEnvironmentVariable("GAME_SERVICE", fails ? failing.Prefixes.Single().TrimEnd('/') : address);
+    }
+
     public void Dispose()
     {
         service.Stop();
+        failing.Close();
         File.Delete(prefs);
     }
 

@@ -12,6 +12,9 @@ public class Rules : Play
         Assert.Equal("You must enter the required field.", Text("Status"));
         Do("type Password nope", "click Login LOGIN", "wait 0.02");
         Assert.Equal("ERROR..", Text("Status"));
+        ServiceFails();
+        Do("type Password alice123", "click Login LOGIN", "wait 2");
+        Assert.Equal("HTTP/1.1 500 Internal Server Error", Text("Status"));
         Environment.SetEnvironmentVariable("GAME_SERVICE", "http://127.0.0.1:9");
         Do("type Password alice123", "click Login LOGIN", "wait 2");
         Assert.NotEqual("SUCCESS..", Text("Status"));

@@ -29,6 +29,7 @@ namespace UnityEngine.Networking
         public DownloadHandler downloadHandler { get; } = new DownloadHandler();
         public long responseCode { get; private set; }
         public bool isNetworkError { get; private set; }
+        public bool isHttpError => responseCode >= 400;
         public string error { get; private set; }
 
         public static UnityWebRequest Get(string uri) => new UnityWebRequest(HttpMethod.Get, uri, null);
@@ -44,6 +45,7 @@ namespace UnityEngine.Networking
                 using HttpResponseMessage response = client.Send(request);
                 responseCode = (long)response.StatusCode;
                 downloadHandler.text = new StreamReader(response.Content.ReadAsStream()).ReadToEnd();
+                error = isHttpError ? $"HTTP/1.1 {responseCode} {response.ReasonPhrase}" : null;
             }
             catch (Exception e)
             {

@@ -251,7 +251,7 @@ namespace UnityEngine.SceneManagement
     {
         static readonly Dictionary<int, Action> scenes = new Dictionary<int, Action>();
         static int current = -1;
-        static (int index, AsyncOperation operation, int frame)? pending;
+        static readonly Queue<(int index, AsyncOperation operation, int frame)> pending = new Queue<(int, AsyncOperation, int)>();
 
         public static event Action<Scene> sceneUnloaded;
 
@@ -262,16 +262,19 @@ namespace UnityEngine.SceneManagement
         public static AsyncOperation LoadSceneAsync(int sceneBuildIndex)
         {
             AsyncOperation operation = new AsyncOperation { progress = 0.9f };
-            pending = (sceneBuildIndex, operation, UnityPlayer.frameCount);
+            pending.Enqueue((sceneBuildIndex, operation, UnityPlayer.frameCount));
             return operation;
         }
 
-        /// <summary>A load asked for in one frame is done at the end of the next, as Unity's take a while.</summary>
+        /// <summary>
+        /// A load asked for in one frame is done at the end of the next, as Unity's take a while;
+        /// loads asked for together are done one a frame, in turn.
+        /// </summary>
         internal static void LoadPending()
         {
-            if (pending is (int index, AsyncOperation operation, int frame) && frame < UnityPlayer.frameCount)
+            if (pending.TryPeek(out var next) && next.frame < UnityPlayer.frameCount)
             {
-                pending = null;
+                (int index, AsyncOperation operation, _) = pending.Dequeue();
                 if (current >= 0)
                 {
                     sceneUnloaded?.Invoke(new Scene { buildIndex = current });
@@ -289,7 +292,7 @@ namespace UnityEngine.SceneManagement
         internal static void Reset()
         {
             current = -1;
-            pending = null;
+            pending.Clear();
             sceneUnloaded = null;
         }
     }

@@ -121,10 +121,23 @@ namespace UnityEngine
     /// <summary>Keys and the mouse button as the start program sets them for a frame.</summary>
     public static class Input
     {
-        static readonly HashSet<KeyCode> down = new HashSet<KeyCode>();
+        static readonly HashSet<KeyCode> down = new HashSet<KeyCode>(), heldKeys = new HashSet<KeyCode>();
         static bool held, released;
 
         public static void Press(KeyCode key) => down.Add(key);
+
+        /// <summary>Holds the key down from this frame on, or lets it go.</summary>
+        public static void SetKey(KeyCode key, bool pressed)
+        {
+            if (!pressed)
+            {
+                heldKeys.Remove(key);
+            }
+            else if (heldKeys.Add(key))
+            {
+                down.Add(key);
+            }
+        }
 
         public static void SetMouse(bool pressed)
         {
@@ -133,7 +146,7 @@ namespace UnityEngine
         }
 
         public static bool GetKeyDown(KeyCode key) => down.Contains(key);
-        public static bool GetKey(KeyCode key) => down.Contains(key);
+        public static bool GetKey(KeyCode key) => down.Contains(key) || heldKeys.Contains(key);
         public static bool GetMouseButton(int button) => held;
         public static bool GetMouseButtonUp(int button) => released;
 
