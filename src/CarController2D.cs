@@ -12,32 +12,32 @@ public class CarController2D : MonoBehaviour
 {
     [SerializeField] float speedForce = 10f;
     [SerializeField] float duration = 5f;
-    private  bool flipZ = false;
+    private  bool buttonHeld = false;
     [SerializeField] float turn_sensitivity = .1f;
     [SerializeField] Slider turnSensitivity;
-    private DataLoader dataloader;
-    float Var;  
+    private DataLoader dataLoader;
+    float turnDirection;  
 
-    float progress;
+    float turnBudget;
 
 
    
 
     void Awake()
     {
-        dataloader = GameObject.Find("DataLoader").GetComponent<DataLoader>();
-        this.gameObject.name = dataloader.readJson.Result.username;
+        dataLoader = GameObject.Find("DataLoader").GetComponent<DataLoader>();
+        this.gameObject.name = dataLoader.readJson.Result.username;
     }
 
     void Update()
     {
-        if (flipZ)
+        if (buttonHeld)
         {
-            progress -= turn_sensitivity * Time.deltaTime;
+            turnBudget -= turn_sensitivity * Time.deltaTime;
         }
-        if (!flipZ)
+        if (!buttonHeld)
         {
-            progress = turn_sensitivity;
+            turnBudget = turn_sensitivity;
         }
         // Driving starts only when the timer text is exactly "GO"; the turn budget still updates
         // before that.
@@ -52,23 +52,23 @@ public class CarController2D : MonoBehaviour
         transform.Translate(Vector3.up * speedForce * Time.deltaTime);
         if (Input.GetMouseButton(0))
         {
-            flipZ = true;
-            if (progress > 0)
+            buttonHeld = true;
+            if (turnBudget > 0)
             {
                  // The slider value lengthens each turn. With duration 5 and a slider at 2, a 30°
                  // turn takes 7 s.
-                 if (Var == 0)
+                 if (turnDirection == 0)
                      StartCoroutine(Rotate(Vector3.forward, 30.0f, duration+turnSensitivity.value));
                 else
                     StartCoroutine(Rotate(Vector3.forward,- 30.0f, duration + turnSensitivity.value));
-                progress = 0;
+                turnBudget = 0;
             }
         }
         if (Input.GetMouseButtonUp(0))
         {
             // The integer Range excludes 2, so the next turn direction is 0 or 1.
-            Var = UnityEngine.Random.Range(0, 2);
-            flipZ = false;
+            turnDirection = UnityEngine.Random.Range(0, 2);
+            buttonHeld = false;
         }
     }
 

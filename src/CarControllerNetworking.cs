@@ -16,12 +16,12 @@ public class CarControllerNetworking : MonoBehaviour
     /// </summary>
     public static float speedForce = 10f;
     [SerializeField] float duration = 5f;
-    private  bool flipZ = false;
+    private  bool buttonHeld = false;
     [SerializeField] float turn_sensitivity = .1f;
     PhotonView photonView; 
-    float Var;  
+    float turnDirection;  
 
-    float progress;
+    float turnBudget;
 
     PlayerUI playerUI;
     [SerializeField]int _id;
@@ -49,15 +49,15 @@ public class CarControllerNetworking : MonoBehaviour
         {
             return;
         }
-        // progress is a turn budget. It resets to turn_sensitivity while the button is up and
+        // The turn budget resets to turn_sensitivity while the button is up and
         // drains while held; a turn spends it all, so one press makes one turn.
-        if (flipZ)
+        if (buttonHeld)
         {
-            progress -= turn_sensitivity * Time.deltaTime;
+            turnBudget -= turn_sensitivity * Time.deltaTime;
         }
-        if(!flipZ)
+        if(!buttonHeld)
         {
-            progress = turn_sensitivity;
+            turnBudget = turn_sensitivity;
         }
        
         // Movement waits until PlayerUI's countdown sets Istrue.
@@ -91,23 +91,23 @@ public class CarControllerNetworking : MonoBehaviour
 
         if (Input.GetMouseButton(0))
         {
-            flipZ = true;
-            if (progress > 0)
+            buttonHeld = true;
+            if (turnBudget > 0)
             {
-                // Var picks the turn direction: 0 turns +30° about z, 1 turns -30°.
-                if (Var == 0)
+                // turnDirection: 0 turns +30° about z, 1 turns -30°.
+                if (turnDirection == 0)
                     StartCoroutine(Rotate(Vector3.forward, 30.0f, duration));
                 else
                     StartCoroutine(Rotate(Vector3.forward, -30.0f, duration));
-                progress = 0;
+                turnBudget = 0;
             }
             
         }
         if (Input.GetMouseButtonUp(0))
         {
-            // The integer Range excludes the max, so Var is re-rolled to 0 or 1 on each release.
-            Var = UnityEngine.Random.Range(0, 2);
-            flipZ = false;
+            // The integer Range excludes the max, so the direction is re-rolled to 0 or 1 on each release.
+            turnDirection = UnityEngine.Random.Range(0, 2);
+            buttonHeld = false;
         }
     }
 
