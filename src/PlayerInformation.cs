@@ -61,11 +61,11 @@ public class PlayerInformation : MonoBehaviour
     {
          // The flag sprite's name must equal the country string exactly. With no match, the sprite
          // stays unchanged.
-         string Find  = dataLoader.readJson.Result.location_country;
+         string country = dataLoader.readJson.Result.location_country;
         
         for (int i= 0; i < countryList.flagTexture.Count;i++)
         {
-            if (countryList.flagTexture[i].name == Find)
+            if (countryList.flagTexture[i].name == country)
             {
                 FlagCountry.sprite = countryList.flagTexture[i];
                 break;

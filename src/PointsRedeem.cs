@@ -43,10 +43,10 @@ public class PointsRedeem : MonoBehaviour
         Rank.text = dataLoader.GetComponent<RankSyetem>().Current_Rank().ToString();
         Rank_Text.text = dataLoader.GetComponent<RankSyetem>().Current_Rank().ToString();
         Games_Won.text = dataLoader.readJson.Result.win_count.ToString() + " of " + dataLoader.readJson.Result.games_count.ToString();
-        // Zero games gives 0 rather than dividing by zero. The float casts keep the division from
-        // truncating if the counts are integers. For example, 3 wins of 4 games gives 75.
-        float i = dataLoader.readJson.Result.games_count > 0 ? (float)dataLoader.readJson.Result.win_count / (float)dataLoader.readJson.Result.games_count * 100f : 0f;
-        Win_Percentage.text = i.ToString();
+        // Zero games gives 0 rather than dividing by zero. The float cast keeps the division from
+        // truncating. For example, 3 wins of 4 games gives 75.
+        float winPercentage = dataLoader.readJson.Result.games_count > 0 ? (float)dataLoader.readJson.Result.win_count / dataLoader.readJson.Result.games_count * 100f : 0f;
+        Win_Percentage.text = winPercentage.ToString();
         Win_Streak.text = dataLoader.readJson.Result.win_count.ToString();
         Gold_Collected.text = dataLoader.readJson.Result.gold_collected.ToString();
 
@@ -56,14 +56,13 @@ public class PointsRedeem : MonoBehaviour
     }
     void FindCountryFlag()
     {
-        // This local hides the Country_Code Text field inside this method.
-        string Country_Code = dataLoader.readJson.Result.location_country;
+        string country = dataLoader.readJson.Result.location_country;
 
-        // The first sprite whose name exactly matches the code wins. With no match, the flag keeps
+        // The first sprite whose name exactly matches the country wins. With no match, the flag keeps
         // its current sprite.
         for (int i = 0; i < countryList.flagTexture.Count; i++)
         {
-            if(countryList.flagTexture[i].name == Country_Code)
+            if(countryList.flagTexture[i].name == country)
             {
                 Country_Flag.sprite = countryList.flagTexture[i];
                 break;
