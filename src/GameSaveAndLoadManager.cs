@@ -13,9 +13,7 @@ public class GameSaveAndLoadManager : MonoBehaviour
 
     public static void SAVEDATA()
     {
-        string dl = JsonUtility.ToJson(dataLoader.readJson);
-
-        PlayerPrefs.SetString("GameData", dl);
+        PlayerPrefs.SetString("GameData", JsonUtility.ToJson(dataLoader.readJson));
         PlayerPrefs.Save();
     }
 

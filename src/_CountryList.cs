@@ -46,9 +46,7 @@ public class _CountryList : MonoBehaviour
 
                     readJson = JsonUtility.FromJson<ReadJson>(www.downloadHandler.text);
 
-                    string countryData = JsonUtility.ToJson(readJson);
-
-                    PlayerPrefs.SetString("CountryName", countryData);
+                    PlayerPrefs.SetString("CountryName", JsonUtility.ToJson(readJson));
                     PlayerPrefs.Save();
 
                 }
@@ -56,7 +54,7 @@ public class _CountryList : MonoBehaviour
         }
         else
         {
-            readJson = JsonUtility.FromJson<_CountryList.ReadJson>(countryNames);
+            readJson = JsonUtility.FromJson<ReadJson>(countryNames);
         }
     }
 

@@ -90,7 +90,7 @@ public class _NetworkManager : Photon.MonoBehaviour
 
     void SpawnPlayer()
     {
-        GameObject _localPlayer = PhotonNetwork.Instantiate("Player Car Online", spawnPoints[PhotonNetwork.room.PlayerCount - 1].position, Quaternion.identity, 0);
+        PhotonNetwork.Instantiate("Player Car Online", spawnPoints[PhotonNetwork.room.PlayerCount - 1].position, Quaternion.identity, 0);
 
         PhotonNetwork.Instantiate("PlayerInformation", Vector3.zero, Quaternion.identity, 0);
     }
