@@ -38,9 +38,9 @@ public class NetworkingScore : MonoBehaviour
             if (this.gameObject.tag == "Player")
             {
                 audioSource.CoinCollect();
-                GameObject _green = Instantiate(ripple, this.gameObject.transform.position, Quaternion.identity);
+                GameObject _ripple = Instantiate(ripple, this.gameObject.transform.position, Quaternion.identity);
                 // The ripple removes itself after 0.3 s.
-                Destroy(_green, .3f);
+                Destroy(_ripple, .3f);
             }
         }
     }

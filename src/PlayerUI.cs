@@ -127,7 +127,7 @@ public class PlayerUI : MonoBehaviour
         // Only the owned car's HUD loads scene 3, once for each press.
         if(photonView.isMine && Input.GetKeyDown(KeyCode.Escape))
         {
-            StartCoroutine(ButtonEvents.LoadAsync(3, LoadingScreen, 00));
+            StartCoroutine(ButtonEvents.LoadAsync(3, LoadingScreen, 0));
         }
     }
 
@@ -165,6 +165,6 @@ public class PlayerUI : MonoBehaviour
 
     public void MAINMENU()
     {
-        StartCoroutine(ButtonEvents.LoadAsync(3, LoadingScreen, 00));
+        StartCoroutine(ButtonEvents.LoadAsync(3, LoadingScreen, 0));
     }
 }
