@@ -10,7 +10,7 @@ public class ButtonEvents : MonoBehaviour
     public GameObject LoadingScreen;
     public GameObject SettingsPannel;
     public GameObject Ranks;
-    bool flipz = false;
+    bool ranksClosed = false;
     /// <summary>
     /// Static, so the most recent ButtonEvents to run Awake sets the animator for all.
     /// </summary>
@@ -74,9 +74,9 @@ public class ButtonEvents : MonoBehaviour
     public void SHOWPANEL()
     {
         // Each call toggles the "close" parameter.
-        flipz = !flipz;
+        ranksClosed = !ranksClosed;
         Animator anim = Ranks.GetComponent<Animator>();
-        anim.SetBool("close", flipz);
+        anim.SetBool("close", ranksClosed);
 
     }
 
