@@ -18,7 +18,7 @@ public class _ForgotPassword : MonoBehaviour
 
     DataLoader dataLoader;
 
-    bool IsTrue;
+    bool showingAttempt;
 
 
     void Awake()
@@ -37,7 +37,7 @@ public class _ForgotPassword : MonoBehaviour
             status.color = Color.red;
             status.text = "UNABLE TO CONNECET..";
         }
-        else if (IsTrue == false)
+        else if (showingAttempt == false)
         {
             status.enabled = true;
             status.color = Color.green;
@@ -47,7 +47,7 @@ public class _ForgotPassword : MonoBehaviour
 
     public void ForgotPassword()
     {
-        IsTrue = true;
+        showingAttempt = true;
 
         if ((string.IsNullOrEmpty(email.text) || _validEmail == false))
         {
@@ -120,7 +120,7 @@ public class _ForgotPassword : MonoBehaviour
             status.text = "SUCCESS..";
             status.color = Color.green;
             GameSaveAndLoadManager.SAVEDATA();
-            IsTrue = false;
+            showingAttempt = false;
         }
         else
         {

@@ -25,7 +25,7 @@ public class _Login : MonoBehaviour
 
     DataLoader dataLoader;
 
-    bool IsTrue;
+    bool showingAttempt;
 
 
     void Awake()
@@ -43,7 +43,7 @@ public class _Login : MonoBehaviour
             status.enabled = true;
             status.color = Color.red;
         }
-        else if (IsTrue == false)
+        else if (showingAttempt == false)
         {
             status.enabled = true;
             status.color = Color.green;
@@ -52,7 +52,7 @@ public class _Login : MonoBehaviour
 
     public void LOGIN()
     {
-        IsTrue = true;
+        showingAttempt = true;
 
         if ((string.IsNullOrEmpty(username.text) || string.IsNullOrEmpty(password.text)))
         {
@@ -128,7 +128,7 @@ public class _Login : MonoBehaviour
             status.color = Color.green;
             PlayerPrefs.SetString("UserPassword", _password.text);
             GameSaveAndLoadManager.SAVEDATA();
-            IsTrue = false;
+            showingAttempt = false;
         }
         else
         {
