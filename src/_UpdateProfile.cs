@@ -14,15 +14,14 @@ public class _UpdateProfile : MonoBehaviour
         dataLoader = GameObject.Find("DataLoader").GetComponent<DataLoader>();
     }
 
-    public IEnumerator UpdateGold(int user_id, int gold_count, DataLoader _dataloader)
+    public IEnumerator UpdateGold(int user_id, int cost, DataLoader _dataloader)
     {
 
         string url = "https://game-api.example/webservices/api/user/update/profile";
 
         WWWForm form = new WWWForm();
         form.AddField("user_id", user_id);
-        gold_count = dataLoader.readJson.Result.gold_count - gold_count;
-        form.AddField("gold_count", (gold_count));
+        form.AddField("gold_count", dataLoader.readJson.Result.gold_count - cost);
 
 
         using (UnityEngine.Networking.UnityWebRequest www = UnityEngine.Networking.UnityWebRequest.Post(url, form))
