@@ -10,11 +10,11 @@ public class _CountryList : MonoBehaviour
 
     void Awake()
     {
-        Sprite[] sprite = Resources.LoadAll<Sprite>("CountriesNamedFlags");
+        Sprite[] sprites = Resources.LoadAll<Sprite>("CountriesNamedFlags");
 
-        for (int i = 0; i < sprite.Length; i++)
+        for (int i = 0; i < sprites.Length; i++)
         {
-            flagTexture.Add(sprite[i]);
+            flagTexture.Add(sprites[i]);
         }
 
         DontDestroyOnLoad(this);
