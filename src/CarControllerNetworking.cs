@@ -49,8 +49,8 @@ public class CarControllerNetworking : MonoBehaviour
         {
             return;
         }
-        // The turn budget resets to turn_sensitivity while the button is up and
-        // drains while held; a turn spends it all, so one press makes one turn.
+        // The turn budget resets to turn_sensitivity while the button is up and drains while held;
+        // a turn spends it all, so one press makes one turn.
         if (buttonHeld)
         {
             turnBudget -= turn_sensitivity * Time.deltaTime;
@@ -105,7 +105,8 @@ public class CarControllerNetworking : MonoBehaviour
         }
         if (Input.GetMouseButtonUp(0))
         {
-            // The integer Range excludes the max, so the direction is re-rolled to 0 or 1 on each release.
+            // The integer Range excludes the max, so the direction is re-rolled to 0 or 1 on each
+            // release.
             turnDirection = UnityEngine.Random.Range(0, 2);
             buttonHeld = false;
         }
